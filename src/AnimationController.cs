@@ -41,7 +41,7 @@ public class AnimationController : MonoBehaviour
   {
     if (trailData1 != null)
     {
-      EventController.Instance.Dispatch(GameEventType.AnimationTrailCompletedStart);
+      EventController.Instance.Dispatch(GameEventType.AnimationTrailCompletedStart, null);
       trailData1AnimationEnd = false;
       StartCoroutine(AnimationTrailCompleted(trailData1, true));
       if (trailData2 != null)
@@ -53,7 +53,7 @@ public class AnimationController : MonoBehaviour
       {
         yield return new WaitForEndOfFrame();
       }
-      EventController.Instance.Dispatch(GameEventType.AnimationTrailCompletedEnd);
+      EventController.Instance.Dispatch(GameEventType.AnimationTrailCompletedEnd, null);
       trailData1 = null;
       trailData2 = null;
     }

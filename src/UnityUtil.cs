@@ -38,7 +38,7 @@ public static class UnityUtil
     image.color = new Color(image.color.r, image.color.g, image.color.b, f);
   }
 
-  public static GameObject InstantiateChild(GameObject gameObject, GameObject parent)
+  public static GameObject InstantiateChild(this GameObject gameObject, GameObject parent)
   {
     GameObject child = GameObject.Instantiate<GameObject>(gameObject);
     child.transform.SetParent(parent.transform, false);
