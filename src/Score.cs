@@ -16,6 +16,7 @@ public class Score {
             bestScore = (int)SaveLoadSystem.Load("b");
         }
         EventController.Instance.Dispatch(GameEventType.BestScoreUpdated, bestScore);
+        Refresh();
     }
 
     public void Add(int score) {

@@ -89,8 +89,8 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// OnTriggerStay2D for every two overlapping boxes, OnTriggerExit2D when a pair stops overlapping
-        /// or one side goes away.
+        /// OnTriggerExit2D when a pair stops overlapping or one side goes away, then OnTriggerStay2D for
+        /// every two overlapping boxes.
         /// </summary>
         static void Triggers()
         {
@@ -108,11 +108,6 @@ namespace UnityEngine
                     }
                 }
             }
-            foreach (var (a, b) in now)
-            {
-                a.gameObject.SendMessage("OnTriggerStay2D", b);
-                b.gameObject.SendMessage("OnTriggerStay2D", a);
-            }
             foreach (var (a, b) in touching.Except(now))
             {
                 if (!a.gameObject.destroyed)
@@ -123,6 +118,11 @@ namespace UnityEngine
                 {
                     b.gameObject.SendMessage("OnTriggerExit2D", a);
                 }
+            }
+            foreach (var (a, b) in now)
+            {
+                a.gameObject.SendMessage("OnTriggerStay2D", b);
+                b.gameObject.SendMessage("OnTriggerStay2D", a);
             }
             touching = now;
         }
