@@ -69,7 +69,8 @@ public static class Program
         Engine.RunFrame();
         GameObject tile = GameObject.Find("Tile" + x + "x" + y);
         string hover = tile == null ? "no tile under it"
-            : Overlap(tile).material.GetFloat("_OverlapAlpha") > 0f ? "tile highlighted" : "tile not highlighted";
+            : tile.transform.Find("Overlap").GetComponent<SpriteRenderer>().material.GetFloat("_OverlapAlpha") > 0f
+            ? "tile highlighted" : "tile not highlighted";
         hover = $"hovering at ({x}, {y}): {hover}, eraser hint '{Text("EraserUseText")}'";
         Input.SetMouseButton(false);
         Engine.RunFrame();
@@ -106,10 +107,9 @@ public static class Program
         shown.AppendLine(Row("", i => Source("Down", i), ""));
         shown.AppendLine($"score {Text("ScoreText")}   best {Text("BestScoreText")}   erasers {Text("EraserCountText")}"
             + $" (bar {GameObject.Find("Fill").GetComponent<Image>().fillAmount:0.00})");
-        Transform generator = GameObject.Find("BlockGenerator").transform;
-        Transform next2Place = generator.Find("Next2BlockPlace");
-        shown.Append($"queue: {Block(generator.Find("NewBlock"))}, then {Block(Child(next2Place))}, "
-            + $"{Block(Child(generator.Find("Next3BlockPlace")))} (on the {(next2Place.localPosition.x > 0 ? "right" : "left")})");
+        string[] queue = Queue();
+        float next2X = GameObject.Find("Next2BlockPlace").transform.localPosition.x;
+        shown.Append($"queue: {queue[0]}, then {queue[1]}, {queue[2]} (on the {(next2X > 0 ? "right" : "left")})");
         if (GameObject.Find("GameOverText").GetComponent<Text>().enabled)
         {
             shown.Append("\nGAME OVER");
@@ -122,7 +122,17 @@ public static class Program
         return $"{left,-8}" + string.Concat(Enumerable.Range(0, Model.CellSize).Select(i => $"{cell(i),-13}")) + right;
     }
 
-    static string Source(string side, int i)
+    /// <summary>
+    /// The block to drop next, then the two waiting beside it.
+    /// </summary>
+    public static string[] Queue()
+    {
+        Transform generator = GameObject.Find("BlockGenerator").transform;
+        return new[] { generator.Find("NewBlock"), Child(generator.Find("Next2BlockPlace")), Child(generator.Find("Next3BlockPlace")) }
+            .Select(Block).ToArray();
+    }
+
+    public static string Source(string side, int i)
     {
         return GameObject.Find("ColorSource" + side + i).GetComponent<SpriteRenderer>().sprite.name;
     }
@@ -130,7 +140,7 @@ public static class Program
     /// <summary>
     /// The block's type, then u and o for its up trail and its other trail while they show.
     /// </summary>
-    static string Tile(int i, int j)
+    public static string Tile(int i, int j)
     {
         Transform block = GameObject.Find("Tile" + i + "x" + j).transform.Cast<Transform>()
             .FirstOrDefault(each => each.name != "Overlap");
@@ -156,12 +166,7 @@ public static class Program
         return parent.Cast<Transform>().First();
     }
 
-    static SpriteRenderer Overlap(GameObject tile)
-    {
-        return tile.transform.Find("Overlap").GetComponent<SpriteRenderer>();
-    }
-
-    static string Text(string name)
+    public static string Text(string name)
     {
         return GameObject.Find(name).GetComponent<Text>().text;
     }

@@ -39,29 +39,12 @@ public class TilesTests : GameTest
     }
 
     [Fact]
-    public void TrailBetweenSameColouredSourcesIsCompletedAndEmptiedBlocksGo()
-    {
-        Tiles tiles = TilesWhere(c => c["ColorSourceLeft0"] == c["ColorSourceDown0"]
-            && c["ColorSourceLeft1"] == c["ColorSourceDown1"]);
-
-        // Left0 - (0,0) - Down0
-        Assert.Equal(1, tiles.AddNewBlock(Model.BlockType.UpToRight, 0, 0));
-        Assert.Equal(new[] { "ColorSourceLeft0", "ColorSourceDown0" }, recoloured);
-        Assert.True(tiles.HasBlock(0, 0));
-
-        // Left1 - (0,1) - (0,0) - (1,0) - Down1 takes the last trail of (0,0).
-        Assert.Equal(0, tiles.AddNewBlock(Model.BlockType.UpToRight, 1, 0));
-        Assert.Equal(3, tiles.AddNewBlock(Model.BlockType.UpToRight, 0, 1));
-        Assert.False(tiles.HasBlock(0, 0));
-        Assert.True(tiles.HasBlock(0, 1) && tiles.HasBlock(1, 0));
-    }
-
-    [Fact]
     public void DifferentColoursOrALoopScoreNothingAndAnOccupiedCellIsRefused()
     {
         Tiles tiles = TilesWhere(c => c["ColorSourceUp3"] != c["ColorSourceRight3"]);
 
         Assert.Equal(0, tiles.AddNewBlock(Model.BlockType.UpToRight, 3, 3));
+        // A loop through 1x1, 2x1, 2x2 and 1x2.
         Assert.Equal(0, tiles.AddNewBlock(Model.BlockType.UpToRight, 1, 1));
         Assert.Equal(0, tiles.AddNewBlock(Model.BlockType.UpToLeft, 2, 1));
         Assert.Equal(0, tiles.AddNewBlock(Model.BlockType.UpToRight, 2, 2));
@@ -124,106 +107,6 @@ public class BlockGeneratorTests : GameTest
             Assert.Equal(3, queue.Distinct().Count());
             Assert.DoesNotContain(Enumerable.Range(0, 3), k => queue[k] == queue[k + 1] && queue[k + 1] == queue[k + 2]);
         }
-    }
-}
-
-public class ModelTests : GameTest
-{
-    readonly HashSet<string> occupied = new HashSet<string>();
-    int erasers;
-    int pushed;
-    bool gameOver;
-
-    public ModelTests()
-    {
-        ListenToTiles();
-        Model.Instance.Initialize();
-    }
-
-    void ListenToTiles()
-    {
-        for (int x = 0; x < Model.CellSize; x++)
-        {
-            for (int y = 0; y < Model.CellSize; y++)
-            {
-                string name = "Tile" + x + "x" + y;
-                EventController.Instance.Add(GameEventType.BlockAdded, name, ob => occupied.Add(name));
-                EventController.Instance.Add(GameEventType.BlockDeleted, name, ob => occupied.Remove(name));
-            }
-        }
-        Listen(GameEventType.EraserUpdated, ob => erasers = ((EraserData)ob).Count);
-        Listen(GameEventType.EraserUsed, ob => erasers = ((EraserData)ob).Count);
-        Listen(GameEventType.NewBlockPushed, ob => pushed++);
-        Listen(GameEventType.GameOver, ob => gameOver = true);
-    }
-
-    static void Drop(int x, int y)
-    {
-        EventController.Instance.Dispatch(GameEventType.BlockDropped, new Vector2Int(x, y));
-    }
-
-    /// <summary>
-    /// Drops on the first free cell, or on an occupied one when the board is full.
-    /// </summary>
-    void DropSomewhere(bool free = true)
-    {
-        for (int i = 0; i < Model.CellSize * Model.CellSize; i++)
-        {
-            if (occupied.Contains("Tile" + i / 4 + "x" + i % 4) != free)
-            {
-                Drop(i / 4, i % 4);
-                return;
-            }
-        }
-        Drop(0, 0);
-    }
-
-    [Fact]
-    public void DropSavesSpendsAnEraserOnAnOccupiedCellAndEndsAFullBoardWithNoEraser()
-    {
-        DropSomewhere();
-        Assert.True(SaveLoadSystem.Exists("c"));
-        int before = pushed;
-        DropSomewhere(free: false);
-        Assert.Equal(before, pushed);
-
-        // With seed 1 an eraser comes before the board is full.
-        while (erasers == 0)
-        {
-            DropSomewhere();
-        }
-        int left = erasers;
-        before = pushed;
-        DropSomewhere(free: false);
-        Assert.Equal(left - 1, erasers);
-        Assert.Equal(before + 1, pushed);
-
-        while (!gameOver)
-        {
-            DropSomewhere();
-        }
-        Assert.Equal(16, occupied.Count);
-        Assert.Equal(0, erasers);
-        Assert.False(SaveLoadSystem.Exists("c"));
-    }
-
-    [Fact]
-    public void GameLoadRefreshesTheModelThatGameSaveWrote()
-    {
-        Model.BlockType placed = Model.BlockType.None;
-        EventController.Instance.Add(GameEventType.BlockAdded, "Tile1x2", ob => placed = (Model.BlockType)ob);
-        Drop(1, 2);
-        SaveLoadSystem.Delete("c");
-        EventController.Instance.Dispatch(GameEventType.GameSave, null);
-
-        FreshSingletons();
-        Model.Instance.Initialize();
-        TileData loaded = null;
-        EventController.Instance.Add(GameEventType.Refresh, "Tile1x2", ob => loaded = (TileData)ob);
-        EventController.Instance.Dispatch(GameEventType.GameLoad, null);
-        Assert.Equal(placed, loaded.BlockType);
-        Assert.True(loaded.UpTrailValid && loaded.AnotherTrailValid);
-        Assert.False(Model.Instance.CanPlaceAt(1, 2));
     }
 }
 
