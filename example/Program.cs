@@ -18,26 +18,27 @@ public static class Program
         string line;
         while ((line = Console.ReadLine()) != null && line.Trim() != "quit")
         {
-            string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            string command = line.Trim();
+            string[] words = command.Split(' ', StringSplitOptions.RemoveEmptyEntries);
             if (words.Length == 3 && words[0] == "drop"
                 && float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float x)
                 && float.TryParse(words[2], NumberStyles.Float, CultureInfo.InvariantCulture, out float y))
             {
                 Console.WriteLine(Drop(x, y));
             }
-            else if (line.Trim() == "restart")
+            else if (command == "restart")
             {
                 Click("RestartButton");
             }
-            else if (line.Trim() == "flip")
+            else if (command == "flip")
             {
                 Click("FlipButton");
             }
-            else if (line.Trim() == "save")
+            else if (command == "save")
             {
                 GameObject.Find("RootView").GetComponent<RootView>().Save();
             }
-            else if (line.Trim() == "load")
+            else if (command == "load")
             {
                 GameObject.Find("RootView").GetComponent<RootView>().Load();
             }
@@ -119,7 +120,7 @@ public static class Program
 
     static string Row(string left, Func<int, string> cell, string right)
     {
-        return $"{left,-8}" + string.Concat(Enumerable.Range(0, Model.CellSize).Select(i => $"{cell(i),-13}")) + right;
+        return ($"{left,-8}" + string.Concat(Enumerable.Range(0, Model.CellSize).Select(i => $"{cell(i),-13}")) + right).TrimEnd();
     }
 
     /// <summary>
