@@ -62,13 +62,11 @@ public class Eraser {
         return true;
     }
 
-    /// <summary>
-    /// oldNextScore is left as it was.
-    /// </summary>
     public void Reset() {
         eraserCount = 0;
         firstEraserScore = 6;
         nextScore = 6;
+        oldNextScore = 0;
         rate= 0f;
 
         Refresh();

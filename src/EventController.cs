@@ -40,9 +40,9 @@ public class EventController {
     /// </summary>
     public void Dispatch(GameEventType eventType, string identifier, object data) {
         if (eventDictionary.ContainsKey (eventType)) {
-            // Callbacks that add or remove listeners for this same type while it is being
-            // dispatched change the list mid-loop.
-            foreach (var each in eventDictionary[eventType]) {
+            // A copy, so callbacks may add or remove listeners for this same type meanwhile;
+            // those take effect from the next dispatch.
+            foreach (var each in eventDictionary[eventType].ToArray()) {
                 if (each.Identifier == null || each.Identifier == identifier) {
                     each.Callback (data);
                 }

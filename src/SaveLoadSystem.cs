@@ -21,10 +21,15 @@ public static class SaveLoadSystem
       isLoading = true;
       BinaryFormatter bf = new BinaryFormatter();
       FileStream file = File.Open(Application.persistentDataPath + "/" + name, FileMode.Open);
-      object ob = bf.Deserialize(file);
-      file.Close();
-      isLoading = false;
-      return ob;
+      try
+      {
+        return bf.Deserialize(file);
+      }
+      finally
+      {
+        file.Close();
+        isLoading = false;
+      }
     }
     else
     {

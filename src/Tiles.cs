@@ -284,8 +284,8 @@ public class Tiles
           dir = trailData.Trail[i].TrailWhereToGoFrom(dir);
           deletedTrailData[i + 1] = new DeletedTrailData();
           deletedTrailData[i + 1].name = trailData.Trail[i].Name;
-          deletedTrailData[i + 1].from = dir;
-          deletedTrailData[i + 1].to = trailData.Trail[i].TrailWhereToGoFrom(dir);
+          deletedTrailData[i + 1].from = trailData.Trail[i].TrailWhereToGoFrom(dir);
+          deletedTrailData[i + 1].to = dir;
           deletedTrailData[i + 1].color = trailData.ColorSource2.Color;
           trailData.Trail[i].DeleteTrail(dir);
           EventController.Instance.Dispatch(GameEventType.TrailDeleted, trailData.Trail[i].Name, deletedTrailData[i + 1]);

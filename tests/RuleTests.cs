@@ -88,6 +88,10 @@ public class ScoreAndEraserTests : GameTest
 
         new Eraser().UpdateCount(36);
         Assert.Equal(4, updates.Last().Count);
+
+        eraser.Reset();
+        eraser.UpdateCount(3);
+        Assert.Equal(0.5f, updates.Last().Rate);
     }
 }
 
