@@ -71,7 +71,7 @@ public class BlockGeneratorView : MonoBehaviour
     }
 
     //next3BlockObject に new blockを生成する
-    Model.BlockType blockType = (Model.BlockType)(int)ob;
+    Model.BlockType blockType = (Model.BlockType)ob;
     next3BlockObject = CreateBlockObject(blockType, next3BlockPlaceObject);
 
     if (nextBlockObject == null)

@@ -76,8 +76,8 @@ public class EraserView : MonoBehaviour {
         if (newEraserData == currentEraserData) {
             return;
         }
-        float before = (float)currentEraserData.Count + currentEraserData.Rate;
-        float after = (float)newEraserData.Count + newEraserData.Rate;
+        float before = currentEraserData.Count + currentEraserData.Rate;
+        float after = newEraserData.Count + newEraserData.Rate;
         float diff = after - before;
         // Duration is sqrt(diff). For example, going from 1.5 to 5.5 gives diff 4, so 2 seconds.
         iTween.ValueTo(
