@@ -91,17 +91,17 @@ public class BlockGeneratorView : MonoBehaviour
 
   GameObject CreateBlockObject(Model.BlockType blockType, GameObject parent)
   {
-    GameObject rootView = GameObject.Find("RootView");
-    RootView viewController = rootView.GetComponent<RootView>();
+    GameObject rootGameObj = GameObject.Find("RootView");
+    RootView rootView = rootGameObj.GetComponent<RootView>();
 
     switch (blockType)
     {
       case Model.BlockType.UpToDown:
-        return UnityUtil.InstantiateChild(viewController.blockUpToDown, parent);
+        return UnityUtil.InstantiateChild(rootView.blockUpToDown, parent);
       case Model.BlockType.UpToLeft:
-        return UnityUtil.InstantiateChild(viewController.blockUpToLeft, parent);
+        return UnityUtil.InstantiateChild(rootView.blockUpToLeft, parent);
       case Model.BlockType.UpToRight:
-        return UnityUtil.InstantiateChild(viewController.blockUpToRight, parent);
+        return UnityUtil.InstantiateChild(rootView.blockUpToRight, parent);
       default:
         return null;
     }
